@@ -1,0 +1,132 @@
+namespace QualaRix
+{
+    using BugReport;
+    using System;
+    using System.Diagnostics;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// Single entry point for error reports, so each caller passes only a location tag and the
+    /// exception.
+    /// </summary>
+    public static class Logging
+    {
+        public static void Log(string location, Exception ex)
+        {
+            // The Report is built and dropped; whatever sending it does has to happen inside its
+            // constructor.
+            new Report("dtc", Settings.Version, Settings.Login, location, ex, Settings.Proxy);
+        }
+    }
+}
+
+namespace QualaRix
+{
+    using System;
+    using System.Diagnostics;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// The check runs while the object is being built, so each new instance makes one request to
+    /// the update endpoint.
+    /// </summary>
+    public class Update
+    {
+        private bool status;
+
+        public Update()
+        {
+            MyWebRequest.makeWebRequest(true, false, Settings.Update, null);
+            try
+            {
+                var node = MyWebRequest.doc.SelectSingleNode("response/dtc/latestversion");
+                var node2 = MyWebRequest.doc.SelectSingleNode("response/dtc/releasenotes");
+                var node3 = MyWebRequest.doc.SelectSingleNode("response/dtc/downloadurl");
+                // Dots are removed so a version compares as one integer, e.g. "1.2.3" becomes 123.
+                var num = int.Parse(node.InnerText.Replace(".", ""));
+                var num2 = int.Parse(Settings.Version.Replace(".", ""));
+                string text;
+                // The shorter number is padded with trailing zeros to match digit counts, e.g. 123
+                // against 12 turns 12 into 120, so 123 > 120.
+                if (num.ToString().Length > num2.ToString().Length)
+                {
+                    var length = num.ToString().Length - num2.ToString().Length;
+                    var str = "";
+                    for (var i = 0; i < length; i++)
+                    {
+                        str = str + "0";
+                    }
+                    num2 = int.Parse(num2 + str);
+                }
+                else if (num2.ToString().Length > num.ToString().Length)
+                {
+                    var length = num2.ToString().Length - num.ToString().Length;
+                    var str2 = "";
+                    for (var j = 0; j < length; j++)
+                    {
+                        str2 = str2 + "0";
+                    }
+                    num = int.Parse(num + str2);
+                }
+                text = "There is an update available (version " + node.InnerText + ")." + Environment.NewLine + "Info:" +
+                       Environment.NewLine + Environment.NewLine + node2.InnerText + Environment.NewLine +
+                       Environment.NewLine + "Do you want to download and install it now?";
+                // Only a strictly newer server version prompts; status stays false so Latest()
+                // shows nothing.
+                if (num > num2)
+                {
+                    status = false;
+                    if (MessageBox.Show(text, "Update...", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) ==
+                        DialogResult.Yes)
+                    {
+                        Uri downloadUri;
+                        // Only absolute http or https links are opened; any other value skips the
+                        // download and the app keeps running.
+                        if (Uri.TryCreate(node3.InnerText, UriKind.Absolute, out downloadUri) &&
+                            (downloadUri.Scheme == Uri.UriSchemeHttps || downloadUri.Scheme == Uri.UriSchemeHttp))
+                        {
+                            Process.Start(downloadUri.AbsoluteUri);
+                            // The app exits right after starting the download so the installer can
+                            // replace it.
+                            Environment.Exit(0);
+                        }
+                    }
+                }
+                else if (num2 == num)
+                {
+                    status = true;
+                }
+                else
+                {
+                    status = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                // On a connection problem nothing is logged and status stays false, so Latest() is
+                // silent then as well.
+                if (!Settings.ConnectionProblem)
+                {
+                    Logging.Log("Update.cs update", ex);
+                    status = true;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows the "latest version" message only when the check ended with status true.
+        /// </summary>
+        public void Latest()
+        {
+            if (status)
+            {
+                MessageBox.Show("You have the latest version.", "No updates found...");
+            }
+        }
+
+        public bool CheckUpdate()
+        {
+            return status;
+        }
+    }
+}
