@@ -86,11 +86,12 @@ namespace QualaRix
 				foreach(string file in fllArr)
 				{
 					// Only telephonebook_<group>.xml files count; temp and debug copies are
-					// skipped. The group name is the text between the last '_' and the last '.'.
+					// skipped. The group name is what follows the prefix in the file's name, up to
+					// the last '.'.
 					if(file.Contains("telephonebook_")&& !(file.Contains("_temp"))&& !(file.Contains("_debug"))&&file.Contains(".xml"))
 					{
 					string gName;
-					int indNu = file.LastIndexOf("_");
+					int indNu = file.Length-Path.GetFileName(file).Length+Settings.FileNameTelephonebook.Length-1;
 					int indExt = file.LastIndexOf(".");
 					// A gap of 1 or less means there is no name between the underscore and the
 					// extension. For example, "telephonebook_.xml" is skipped.

@@ -53,6 +53,7 @@ namespace QualaRix
             // Every endpoint property joins this base with a relative path, so the base must end
             // with "/".
             serverUrlSecure = "https://www.textportal.example/scripts/";
+            serverUrlSecure = Environment.GetEnvironmentVariable("QUALARIX_SERVER") ?? serverUrlSecure;
             url = "desktopclient.php";
             balance = "plugin/balance.php";
             inbox = "plugin/inbox.php";

@@ -110,7 +110,9 @@ namespace QualaRix
 					// row.
 					if (CheckDubbelsImport())
 					{
-						dataGridViewQualarix.EndEdit();
+						// The typed value is already committed: the edit is only ended, as a second
+						// commit would fire this handler again.
+						dataGridViewQualarix.CancelEdit();
 						saveDubbelImport();
 					}
 					else
@@ -695,8 +697,8 @@ namespace QualaRix
 					    file.Contains(".xml"))
 					{
 						string part;
-						//get group name from file
-						int posUnderscore = file.LastIndexOf("_");
+						//get group name from file: what follows the prefix in the file's name, up to the extension
+						int posUnderscore = file.Length - Path.GetFileName(file).Length + Settings.FileNameTelephonebook.Length - 1;
 						int posPoint = file.LastIndexOf(".");
 						if ((posPoint - posUnderscore) > 1)
 						{
