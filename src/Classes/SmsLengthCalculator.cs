@@ -8,24 +8,19 @@ namespace QualaRix.Classes
         // Characters of the GSM extension table; each needs an escape and so counts 2.
         private const string extensionCharacters = "^{}\\[]~|\u20ac";
 
-        private readonly string text;
+        private readonly int length;
 
         public SmsLengthCalculator(string text)
         {
-            this.text = text ?? "";
+            foreach (var c in text ?? "")
+            {
+                length += extensionCharacters.IndexOf(c) >= 0 ? 2 : 1;
+            }
         }
 
         public int getLength
         {
-            get
-            {
-                var length = 0;
-                foreach (var c in text)
-                {
-                    length += extensionCharacters.IndexOf(c) >= 0 ? 2 : 1;
-                }
-                return length;
-            }
+            get { return length; }
         }
 
         /// <summary>
@@ -34,11 +29,7 @@ namespace QualaRix.Classes
         /// </summary>
         public int getParts
         {
-            get
-            {
-                var length = getLength;
-                return length <= 160 ? 1 : (length + 152) / 153;
-            }
+            get { return length <= 160 ? 1 : (length + 152) / 153; }
         }
     }
 }

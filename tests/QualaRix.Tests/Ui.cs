@@ -3,7 +3,6 @@ namespace QualaRix.Tests
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using System.IO;
     using System.Reflection;
     using System.Windows.Forms;
     using NUnit.Framework;
