@@ -31,16 +31,14 @@ namespace QualaRix
         private static void RunDelegates(object sender, EventArgs e)
         {
             var list = new List<MethodInvoker>();
-            // Due callbacks are gathered and removed after the loop because changing the
-            // dictionary while enumerating it throws.
-            foreach (var invoker in delayedDelegates.Keys)
+            // The loop walks a copy of the keys, so a callback may call Add; due callbacks are
+            // removed after the loop.
+            foreach (var invoker in new List<MethodInvoker>(delayedDelegates.Keys))
             {
                 if (DateTime.Now < delayedDelegates[invoker])
                 {
                     continue;
                 }
-                // A callback that calls Add changes the dictionary in the middle of this
-                // enumeration and makes it throw.
                 invoker();
                 list.Add(invoker);
             }

@@ -25,8 +25,7 @@ namespace QualaRix
                 cmbGroupInput.Visible = true;
                 cmbGroupInput.SetBounds(12, 60, 275, 20);
                 cmbGroupInput.DropDownStyle = ComboBoxStyle.DropDownList;
-                // A handler is added on each call, so a combo passed more than once copies its
-                // selection several times.
+                // The handler is added for this call only and taken off when the dialog closes.
                 cmbGroupInput.SelectedIndexChanged += cmbGroupInput_SelectedIndexChanged;
             }
 
@@ -60,6 +59,14 @@ namespace QualaRix
             form.CancelButton = button2;
             var result = form.ShowDialog();
             value = textBox.Text;
+            if (cmbGroupInput != null)
+            {
+                cmbGroupInput.SelectedIndexChanged -= cmbGroupInput_SelectedIndexChanged;
+            }
+            // The caller's combo and the reused text box are taken out before the form is disposed.
+            form.Controls.Remove(cmbGroupInput);
+            form.Controls.Remove(textBox);
+            form.Dispose();
             return result;
         }
 

@@ -232,10 +232,9 @@ namespace QualaRix
 				{
 					DateTime selectedDate = new DateTime();
 					selectedDate = dtpDate.Value.Date;
-					// The time picker is reduced to hours and minutes through a short time string,
-					// so seconds are dropped. A past time is rejected only when the date is today;
-					// later dates accept any time.
-					if(TimeSpan.Parse(dtpTime.Value.ToShortTimeString()) < DateTime.Now.TimeOfDay)
+					// The time picker is reduced to hours and minutes, so seconds are dropped. A past
+					// time is rejected only when the date is today; later dates accept any time.
+					if(new TimeSpan(dtpTime.Value.Hour, dtpTime.Value.Minute, 0) < DateTime.Now.TimeOfDay)
 					{
 						if (dtpDate.Value.Date == DateTime.Today)
 						{
@@ -245,7 +244,7 @@ namespace QualaRix
 					}
 					// Local date plus time of day, then converted to UTC before making the Unix
 					// timestamp.
-					selectedDate += TimeSpan.Parse(dtpTime.Value.ToShortTimeString());
+					selectedDate += new TimeSpan(dtpTime.Value.Hour, dtpTime.Value.Minute, 0);
 					date = TimeStamp(selectedDate.ToUniversalTime());
 				}catch{
 					MessageBox.Show("(!)No valid date or time.");
@@ -712,6 +711,9 @@ namespace QualaRix
 
 		private void chkSentAll_CheckedChanged(object sender, System.EventArgs e)
 		{
+			// Unticked by any means, the box takes its placeholder out of the number field too.
+			if(!chkSentAll.Checked && txtNumber.Text=="Sent To All")
+				txtNumber.Text="";
 		}
 
 		private void chkSentAll_CheckStateChanged(object sender, System.EventArgs e)

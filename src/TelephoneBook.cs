@@ -165,12 +165,17 @@ namespace QualaRix
 					return "";
 				}
 				value = sb.ToString();
-				// Digits only from here. A leading 0 is national notation and is replaced by the
-				// country code; with country code 32, "0496 12 34 56" becomes "32496123456". Any
+				// Digits only from here. A single leading 0 is national notation and is replaced by
+				// the country code; with country code 32, "0496 12 34 56" becomes "32496123456". Any
 				// other number whose first two digits differ from the code gets the code
 				// prepended. A single-digit value makes Substring(0, 2) throw; the catch logs it
 				// and the digits-only string is returned without a prefix.
-				if (value.Substring(0, 1) == "0")
+				if (value.StartsWith("00"))
+				{
+					// International 00-notation: the country code follows the 00, which is dropped
+					value = value.Substring(2);
+				}
+				else if (value.Substring(0, 1) == "0")
 				{
 					// Replace national notation to international notation
 					value = Settings.CountryCode + value.Substring(1, value.Length - 1);
@@ -553,15 +558,18 @@ namespace QualaRix
                 cmbGroup.Items.CopyTo(arItms, 0);
                 combotje.Items.AddRange(arItms);
                 var inp2 = new Inputbox();
-                if (inp2.InputBox("Import CSV...", @"Enter a new or existing group name:", ref groupName, combotje) ==
+                // The name is typed into a copy: groupName stays the shown group's until the
+                // new one is selected, so its unsaved edits are saved or discarded there.
+                var newGroupName = groupName;
+                if (inp2.InputBox("Import CSV...", @"Enter a new or existing group name:", ref newGroupName, combotje) ==
                     DialogResult.OK)
                 {
                     //Sanitize groupName
-                    groupName = parseGroupName();
+                    newGroupName = parseGroupName(newGroupName);
                     CheckIfGroupExist();
                     // A name that becomes empty after sanitising is rejected before any file is
                     // created.
-                    if (groupName == "" || groupName == " ")
+                    if (newGroupName == "" || newGroupName == " ")
                     {
                         MessageBox.Show("(!) Group name is not valid !");
                         return;
@@ -569,13 +577,13 @@ namespace QualaRix
                     else
                     {
                         //File does not exist > make file
-                        if (!File.Exists(Settings.Map + Settings.FileNameTelephonebook + groupName + ".xml"))
+                        if (!File.Exists(Settings.Map + Settings.FileNameTelephonebook + newGroupName + ".xml"))
                         {
-                            XmlTelephonebook.makeNewXmlFile(groupName);
+                            XmlTelephonebook.makeNewXmlFile(newGroupName);
                         }
                         //Read groups from disk files
                         fillCombobox();
-                        cmbGroup.SelectedItem = groupName;
+                        cmbGroup.SelectedItem = newGroupName;
                         // A grid that already holds 100 rows gets no CSV import.
                         if (dataGridViewQualarix.Rows.Count >= 100)
                         {
@@ -723,12 +731,14 @@ namespace QualaRix
 			try
 			{
 				var inp2 = new Inputbox();
-				if (inp2.InputBox("New group...", @"Enter a new group name:", ref groupName, null) == DialogResult.OK)
+				// Typed into a copy, as in Import.
+				var newGroupName = groupName;
+				if (inp2.InputBox("New group...", @"Enter a new group name:", ref newGroupName, null) == DialogResult.OK)
 				{
 					//Sanitize groupName
-					groupName = parseGroupName();
+					newGroupName = parseGroupName(newGroupName);
 					CheckIfGroupExist();
-					if (groupName == "")
+					if (newGroupName == "")
 					{
 						MessageBox.Show("(!) Group name is not valid !");
 						return;
@@ -738,12 +748,12 @@ namespace QualaRix
 						// Selecting the new item fires SelectedIndexChanged, which creates and
 						// loads the group file. The list is then rebuilt from disk and the group
 						// selected again.
-						cmbGroup.Items.Add(groupName);
-						cmbGroup.SelectedItem = groupName;
+						cmbGroup.Items.Add(newGroupName);
+						cmbGroup.SelectedItem = newGroupName;
 						SaveXmlTemp();
 						cmbGroup.Items.Clear();
 						fillCombobox();
-						cmbGroup.SelectedItem = groupName;
+						cmbGroup.SelectedItem = newGroupName;
 					}
 				}
 			}
@@ -753,7 +763,8 @@ namespace QualaRix
 			}
 		}
 
-		private string parseGroupName()
+		// Sanitizes the name it is given, which hides the groupName field.
+		private string parseGroupName(string groupName)
 		{
 			try
 			{

@@ -42,32 +42,10 @@ namespace QualaRix
                 var node = MyWebRequest.doc.SelectSingleNode("response/dtc/latestversion");
                 var node2 = MyWebRequest.doc.SelectSingleNode("response/dtc/releasenotes");
                 var node3 = MyWebRequest.doc.SelectSingleNode("response/dtc/downloadurl");
-                // Dots are removed so a version compares as one integer, e.g. "1.2.3" becomes 123.
-                var num = int.Parse(node.InnerText.Replace(".", ""));
-                var num2 = int.Parse(Settings.Version.Replace(".", ""));
+                // Versions compare part by part, so 1.10 is newer than 1.9.
+                var num = new Version(node.InnerText);
+                var num2 = new Version(Settings.Version);
                 string text;
-                // The shorter number is padded with trailing zeros to match digit counts, e.g. 123
-                // against 12 turns 12 into 120, so 123 > 120.
-                if (num.ToString().Length > num2.ToString().Length)
-                {
-                    var length = num.ToString().Length - num2.ToString().Length;
-                    var str = "";
-                    for (var i = 0; i < length; i++)
-                    {
-                        str = str + "0";
-                    }
-                    num2 = int.Parse(num2 + str);
-                }
-                else if (num2.ToString().Length > num.ToString().Length)
-                {
-                    var length = num2.ToString().Length - num.ToString().Length;
-                    var str2 = "";
-                    for (var j = 0; j < length; j++)
-                    {
-                        str2 = str2 + "0";
-                    }
-                    num = int.Parse(num + str2);
-                }
                 text = "There is an update available (version " + node.InnerText + ")." + Environment.NewLine + "Info:" +
                        Environment.NewLine + Environment.NewLine + node2.InnerText + Environment.NewLine +
                        Environment.NewLine + "Do you want to download and install it now?";
@@ -103,12 +81,11 @@ namespace QualaRix
             }
             catch (Exception ex)
             {
-                // On a connection problem nothing is logged and status stays false, so Latest() is
-                // silent then as well.
+                // A failed check leaves status false, so Latest() is silent; only a problem other
+                // than the connection is logged.
                 if (!Settings.ConnectionProblem)
                 {
                     Logging.Log("Update.cs update", ex);
-                    status = true;
                 }
             }
         }

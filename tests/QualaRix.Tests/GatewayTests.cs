@@ -3,6 +3,8 @@ namespace QualaRix.Tests
     using System;
     using System.Collections.Generic;
     using System.Data;
+    using System.Globalization;
+    using System.Threading;
     using System.Windows.Forms;
     using NUnit.Framework;
 
@@ -73,6 +75,7 @@ namespace QualaRix.Tests
         public void SendToAWholeGroupWithAllOrTheSendToAllBox()
         {
             WriteGroup("Friends", "Ann", "32470000011", "Bob", "32470000012");
+            WriteGroup("Family", "Cas", "32470000013");
             main.Dispose();
             main = OpenMain();
             Ui.Get<ComboBox>(main, "cmbGroup").SelectedItem = "Friends";
@@ -83,6 +86,13 @@ namespace QualaRix.Tests
             Ui.Click(main, "btnGo");
             Assert.AreEqual("OK: 2 message(s) sent", Ui.Get<Label>(main, "lblResponse").Text);
             Assert.IsFalse(Ui.Get<CheckBox>(main, "chkSentAll").Checked);
+            Assert.AreEqual("", Ui.Get<TextBox>(main, "txtNumber").Text);
+            // Another group unticks the box, and its text is not sent as a number.
+            Ui.Check(main, "chkSentAll");
+            Ui.Get<ComboBox>(main, "cmbGroup").SelectedItem = "Family";
+            Ui.Type(main, "txtMessage", text + " family");
+            Ui.Click(main, "btnGo");
+            Assert.AreEqual("Number is required.", Ui.Get<Label>(main, "lblResponse").Text);
             var listed = Listed(1);
             foreach (var number in new[] {"32470000011 ", "32470000012 "})
             {
@@ -94,6 +104,8 @@ namespace QualaRix.Tests
         [Test]
         public void SendLaterIsScheduledButNotForAnEarlierTimeToday()
         {
+            // Times read the same where the clock shows AM and PM.
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             Ui.Check(main, "chkSendLater");
             Ui.Get<DateTimePicker>(main, "dtpTime").Value = DateTime.Today;
             Ui.Press("OK");

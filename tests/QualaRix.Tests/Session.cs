@@ -1,7 +1,9 @@
 namespace QualaRix.Tests
 {
     using System.Collections;
+    using System.Globalization;
     using System.IO;
+    using System.Threading;
     using System.Windows.Forms;
     using NUnit.Framework;
 
@@ -11,6 +13,8 @@ namespace QualaRix.Tests
     /// </summary>
     public abstract class Session
     {
+        private readonly CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+
         [SetUp]
         public void StartSession()
         {
@@ -28,6 +32,7 @@ namespace QualaRix.Tests
         [TearDown]
         public void CloseWindows()
         {
+            Thread.CurrentThread.CurrentCulture = culture;
             foreach (Form form in new ArrayList(Application.OpenForms))
             {
                 form.Dispose();

@@ -54,6 +54,8 @@ namespace QualaRix.Tests
             Ui.TypeCell(grid, 0, 1, "0470123456");
             Assert.AreEqual("No name", grid.Rows[0].Cells[0].Value);
             Assert.AreEqual("32470123456", grid.Rows[0].Cells[1].Value);
+            Ui.TypeCell(grid, 0, 1, "0032 470 99 99 99");
+            Assert.AreEqual("32470999999", grid.Rows[0].Cells[1].Value);
         }
 
         [Test]
@@ -118,6 +120,28 @@ namespace QualaRix.Tests
             Assert.AreEqual("Save changes to group FAMILY ?", Ui.Said[0]);
             CollectionAssert.AreEqual(new[] {"Anna"}, Saved("Family", "Name"));
             Assert.AreEqual("Bob", grid.Rows[0].Cells[0].Value);
+            // A new group asks for the edits of the group shown until then.
+            Ui.TypeCell(grid, 0, 0, "Bobby");
+            Ui.Input("home");
+            Ui.Press("Yes");
+            Ui.Click(book, "btnNew");
+            Ui.Done();
+            Assert.AreEqual("Save changes to group WORK ?", Ui.Said[1]);
+            CollectionAssert.AreEqual(new[] {"Bobby"}, Saved("Work", "Name"));
+        }
+
+        [Test]
+        public void ANewGroupCancelledLeavesTheShownGroupToSave()
+        {
+            WriteGroup("Family", "Ann", "32470123456");
+            OpenBook();
+            PickGroup("Family");
+            Ui.Input("home", "Cancel");
+            Ui.Click(book, "btnNew");
+            Ui.Done();
+            Ui.TypeCell(grid, 0, 0, "Anna");
+            Ui.Click(book, "btnSave");
+            CollectionAssert.AreEqual(new[] {"Anna"}, Saved("Family", "Name"));
         }
 
         private static string WriteCsv()

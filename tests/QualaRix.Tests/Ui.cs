@@ -82,14 +82,14 @@ namespace QualaRix.Tests
         }
 
         /// <summary>
-        /// Types into an input box and presses OK.
+        /// Types into an input box and presses OK, or the button named.
         /// </summary>
-        public static void Input(string text)
+        public static void Input(string text, string button = "OK")
         {
             answers.Enqueue(f =>
             {
                 Find(f, c => c is TextBox).Text = text;
-                ((Button)Find(f, c => c is Button && c.Text == "OK")).PerformClick();
+                ((Button)Find(f, c => c is Button && c.Text == button)).PerformClick();
             });
         }
 
