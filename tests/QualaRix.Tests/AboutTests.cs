@@ -1,6 +1,5 @@
 namespace QualaRix.Tests
 {
-    using System;
     using System.Net;
     using System.Reflection;
     using System.Text;
