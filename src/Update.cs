@@ -2,8 +2,6 @@ namespace QualaRix
 {
     using BugReport;
     using System;
-    using System.Diagnostics;
-    using System.Windows.Forms;
 
     /// <summary>
     /// Single entry point for error reports, so each caller passes only a location tag and the
@@ -39,19 +37,19 @@ namespace QualaRix
             MyWebRequest.makeWebRequest(true, false, Settings.Update, null);
             try
             {
-                var node = MyWebRequest.doc.SelectSingleNode("response/dtc/latestversion");
-                var node2 = MyWebRequest.doc.SelectSingleNode("response/dtc/releasenotes");
-                var node3 = MyWebRequest.doc.SelectSingleNode("response/dtc/downloadurl");
+                var latestVersionNode = MyWebRequest.doc.SelectSingleNode("response/dtc/latestversion");
+                var releaseNotesNode = MyWebRequest.doc.SelectSingleNode("response/dtc/releasenotes");
+                var downloadUrlNode = MyWebRequest.doc.SelectSingleNode("response/dtc/downloadurl");
                 // Versions compare part by part, so 1.10 is newer than 1.9.
-                var num = new Version(node.InnerText);
-                var num2 = new Version(Settings.Version);
+                var latestVersion = new Version(latestVersionNode.InnerText);
+                var currentVersion = new Version(Settings.Version);
                 string text;
-                text = "There is an update available (version " + node.InnerText + ")." + Environment.NewLine + "Info:" +
-                       Environment.NewLine + Environment.NewLine + node2.InnerText + Environment.NewLine +
+                text = "There is an update available (version " + latestVersionNode.InnerText + ")." + Environment.NewLine + "Info:" +
+                       Environment.NewLine + Environment.NewLine + releaseNotesNode.InnerText + Environment.NewLine +
                        Environment.NewLine + "Do you want to download and install it now?";
                 // Only a strictly newer server version prompts; status stays false so Latest()
                 // shows nothing.
-                if (num > num2)
+                if (latestVersion > currentVersion)
                 {
                     status = false;
                     if (MessageBox.Show(text, "Update...", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) ==
@@ -60,7 +58,7 @@ namespace QualaRix
                         Uri downloadUri;
                         // Only absolute http or https links are opened; any other value skips the
                         // download and the app keeps running.
-                        if (Uri.TryCreate(node3.InnerText, UriKind.Absolute, out downloadUri) &&
+                        if (Uri.TryCreate(downloadUrlNode.InnerText, UriKind.Absolute, out downloadUri) &&
                             (downloadUri.Scheme == Uri.UriSchemeHttps || downloadUri.Scheme == Uri.UriSchemeHttp))
                         {
                             Process.Start(downloadUri.AbsoluteUri);
@@ -69,10 +67,6 @@ namespace QualaRix
                             Environment.Exit(0);
                         }
                     }
-                }
-                else if (num2 == num)
-                {
-                    status = true;
                 }
                 else
                 {
