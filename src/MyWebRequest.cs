@@ -14,7 +14,7 @@ namespace QualaRix
         static private string responseFromServer = "";
         public static XmlDocument doc { get; set; }
 
-        public static void makeWebRequest(bool xml, bool extended, string url, string a)
+        public static void makeWebRequest(bool xml, bool extended, string url, string parameters)
         {
             // Cleared on every call so the flag reflects only this request; it is set again only
             // when a WebException is caught.
@@ -26,13 +26,13 @@ namespace QualaRix
             if (extended)
             {
                 string version = String.Format("&version={0}", Settings.Version);
-                // The extra text in a is appended as is, so it must already be URL-encoded and
-                // begin with "&".
-                postData = String.Format("username={0}&password={1}", HttpUtility.UrlEncode(Settings.Login), HttpUtility.UrlEncode(Settings.Pass)) + version + a;
+                // The extra parameters are appended as they are, so they must already be
+                // URL-encoded and begin with "&".
+                postData = String.Format("username={0}&password={1}", HttpUtility.UrlEncode(Settings.Login), HttpUtility.UrlEncode(Settings.Pass)) + version + parameters;
             }
             else
-                if (a != null && a != "")
-                postData = a;    // delivery report
+                if (parameters != null && parameters != "")
+                postData = parameters;    // delivery report
             
             try
             {
@@ -47,8 +47,7 @@ namespace QualaRix
                 }
 
                 request.Method = "POST";
-                string readable1 = postData;  
-                byte[] byteArray = Encoding.UTF8.GetBytes(readable1);
+                byte[] byteArray = Encoding.UTF8.GetBytes(postData);
                 request.ContentType = "application/x-www-form-urlencoded";
 
                 // ContentLength is the UTF-8 byte count, not the character count, so non-ASCII
