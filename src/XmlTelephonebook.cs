@@ -70,21 +70,17 @@ namespace QualaRix
 
                 var xmlMainElement = xmlDoc.CreateElement("Telephone");
 
-                var xmlSubElement2 = xmlDoc.CreateElement("Name");
-                var xmlText = xmlDoc.CreateTextNode(name);
-                xmlSubElement2.AppendChild(xmlText);
-                xmlMainElement.AppendChild(xmlSubElement2);
+                var nameElement = xmlDoc.CreateElement("Name");
+                var nameText = xmlDoc.CreateTextNode(name);
+                nameElement.AppendChild(nameText);
+                xmlMainElement.AppendChild(nameElement);
 
                 xmlDoc.DocumentElement.AppendChild(xmlMainElement);
 
-                var xmlSubElement4 = xmlDoc.CreateElement("Number");
-                var xmlText2 = xmlDoc.CreateTextNode(number);
-                xmlSubElement4.AppendChild(xmlText2);
-                xmlMainElement.AppendChild(xmlSubElement4);
-
-                // The element is already attached above; appending it again just keeps it in place
-                // as the last child.
-                xmlDoc.DocumentElement.AppendChild(xmlMainElement);
+                var numberElement = xmlDoc.CreateElement("Number");
+                var numberText = xmlDoc.CreateTextNode(number);
+                numberElement.AppendChild(numberText);
+                xmlMainElement.AppendChild(numberElement);
 
                 xmlDoc.Save(Settings.Map + Settings.FileNameTelephonebook + groupName + "_temp.xml");
 
