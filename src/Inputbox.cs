@@ -16,8 +16,8 @@ namespace QualaRix
         {
             var form = new Form();
             var label = new Label();
-            var button = new Button();
-            var button2 = new Button();
+            var btnOk = new Button();
+            var btnCancel = new Button();
             // The combo is kept in a field so the change handler can read the selected item.
             this.cmbGroupInput = cmbGroupInput;
             if (cmbGroupInput != null)
@@ -34,29 +34,29 @@ namespace QualaRix
             textBox.Text = value;
             // Entered names are capped at 30 characters.
             textBox.MaxLength = 30;
-            button.Text = "OK";
-            button2.Text = "Cancel";
-            button.DialogResult = DialogResult.OK;
-            button2.DialogResult = DialogResult.Cancel;
+            btnOk.Text = "OK";
+            btnCancel.Text = "Cancel";
+            btnOk.DialogResult = DialogResult.OK;
+            btnCancel.DialogResult = DialogResult.Cancel;
             label.SetBounds(9, 20, 372, 13);
             textBox.SetBounds(12, 36, 372, 20);
-            button.SetBounds(228, 82, 75, 23);
-            button2.SetBounds(309, 82, 75, 23);
+            btnOk.SetBounds(228, 82, 75, 23);
+            btnCancel.SetBounds(309, 82, 75, 23);
             label.AutoSize = true;
             textBox.Anchor |= AnchorStyles.Right;
-            button.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            button2.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            btnOk.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             form.ClientSize = new Size(396, 107);
             // A null combo is added to the form's controls as well.
-            form.Controls.AddRange(new Control[] {label, textBox, button, button2, cmbGroupInput});
+            form.Controls.AddRange(new Control[] {label, textBox, btnOk, btnCancel, cmbGroupInput});
             // The dialog is at least 300 px wide and grows when a long prompt label needs room.
             form.ClientSize = new Size(Math.Max(300, label.Right + 10), form.ClientSize.Height);
             form.FormBorderStyle = FormBorderStyle.FixedDialog;
             form.StartPosition = FormStartPosition.CenterScreen;
             form.MinimizeBox = false;
             form.MaximizeBox = false;
-            form.AcceptButton = button;
-            form.CancelButton = button2;
+            form.AcceptButton = btnOk;
+            form.CancelButton = btnCancel;
             var result = form.ShowDialog();
             value = textBox.Text;
             if (cmbGroupInput != null)
