@@ -60,7 +60,7 @@ namespace QualaRix
 		internal System.Windows.Forms.DateTimePicker dtpTime;
 		internal System.Windows.Forms.DateTimePicker dtpDate;
 		String date = "";
-		string value = "";        
+		string lastMessageText = "";        
 
 		public QualaRixMain()
 		{
@@ -80,10 +80,10 @@ namespace QualaRix
 		//Fill combobox with groups
 		private void fillComboboxGroup()
 		{ try{	cmbGroup.Items.Clear();
-				string[] fllArr = Directory.GetFiles(Settings.Map);
+				string[] groupFiles = Directory.GetFiles(Settings.Map);
 				cmbGroup.Enabled = false;
 				//loops through the files
-				foreach(string file in fllArr)
+				foreach(string file in groupFiles)
 				{
 					// Only telephonebook_<group>.xml files count; temp and debug copies are
 					// skipped. The group name is what follows the prefix in the file's name, up to
@@ -91,13 +91,13 @@ namespace QualaRix
 					if(file.Contains("telephonebook_")&& !(file.Contains("_temp"))&& !(file.Contains("_debug"))&&file.Contains(".xml"))
 					{
 					string gName;
-					int indNu = file.Length-Path.GetFileName(file).Length+Settings.FileNameTelephonebook.Length-1;
-					int indExt = file.LastIndexOf(".");
+					int posUnderscore = file.Length-Path.GetFileName(file).Length+Settings.FileNameTelephonebook.Length-1;
+					int posPoint = file.LastIndexOf(".");
 					// A gap of 1 or less means there is no name between the underscore and the
 					// extension. For example, "telephonebook_.xml" is skipped.
-					if((indExt-indNu)>1)
+					if((posPoint-posUnderscore)>1)
 					{
-						gName = file.Substring(indNu+1,indExt - indNu-1).Trim();
+						gName = file.Substring(posUnderscore+1,posPoint - posUnderscore-1).Trim();
 						if(gName !="")
 						{
 						cmbGroup.Items.Add(gName);
@@ -230,8 +230,7 @@ namespace QualaRix
 			{
 				try
 				{
-					DateTime selectedDate = new DateTime();
-					selectedDate = dtpDate.Value.Date;
+					DateTime selectedDate = dtpDate.Value.Date;
 					// The time picker is reduced to hours and minutes, so seconds are dropped. A past
 					// time is rejected only when the date is today; later dates accept any time.
 					if(new TimeSpan(dtpTime.Value.Hour, dtpTime.Value.Minute, 0) < DateTime.Now.TimeOfDay)
@@ -885,9 +884,9 @@ namespace QualaRix
 		void txtMessage_TextChanged(object sender, EventArgs e) {
         	try
             {
-                // value holds the last accepted text. It starts as "" and must be updated only
-                // when text is accepted.
-                string oldValue = value;
+                // lastMessageText holds the last accepted text. It starts as "" and must be updated
+                // only when text is accepted.
+                string oldValue = lastMessageText;
                 string newValue = ((TextBox)sender).Text;
                 if (!oldValue.Equals(newValue))
                 {
@@ -901,7 +900,7 @@ namespace QualaRix
                     }
                     else
                     {
-                    	value = newValue;
+                    	lastMessageText = newValue;
                         this.Counter(slc);
                     }
                 }
