@@ -61,8 +61,7 @@ namespace QualaRix
 					// Nothing is written while no group is loaded into the grid.
 					if (dataGridViewQualarix.DataSource != null)
 					{
-						DataTable t = new DataTable();
-						t = (DataTable)dataGridViewQualarix.DataSource;
+						var t = (DataTable)dataGridViewQualarix.DataSource;
                         // The grid table is written to the saved group file, and then the temp
                         // file is removed, because its edits are now saved.
                         t.WriteXml(Settings.Map + Settings.FileNameTelephonebook + groupName + ".xml", XmlWriteMode.IgnoreSchema);
@@ -250,7 +249,7 @@ namespace QualaRix
 				//Ask File
 				string pathCSV = promptFile(true);
 				//Set start
-				string[] items = new List<string>().ToArray();
+				string[] items;
 				List<string> temp = new List<string>();
 				string[] lines = temp.ToArray();
 				int startrecords = 0;
@@ -383,8 +382,6 @@ namespace QualaRix
 			bool found = false;
 			try
 			{
-				//Get the number of datarows in the grid
-				int aantalrijen = dataGridViewQualarix.Rows.Count;
 				//Declare vars for loop
 				int i = 0;
 				int x = 0;
@@ -392,10 +389,8 @@ namespace QualaRix
 				// Works on the temp file rather than the grid, so SaveXmlTemp must have written it
 				// first.
 				myXmlDocument.Load(Settings.Map + Settings.FileNameTelephonebook + groupName + "_temp.xml");
-				myXmlDocument.SelectNodes("/NewDataSet/Telephone[Number='']");
 				//Select all numbers to check for duplicate
 				XmlNodeList nl1 = myXmlDocument.GetElementsByTagName("Number");
-				XmlNodeList nl2 = myXmlDocument.GetElementsByTagName("Name");
 				//Loop over the numbers
 				for (; i < nl1.Count; i++)
 				{
@@ -483,8 +478,6 @@ namespace QualaRix
                 // file ends up holding the full DataSet.
                 ds.WriteXml(Settings.Map + Settings.FileNameTelephonebook + groupName + "_temp.xml", XmlWriteMode.IgnoreSchema);
                 XmlTelephonebook.RemoveNodes(Settings.FileNameTelephonebook + groupName + "_temp.xml");
-                DataTable t = new DataTable();
-                t = (DataTable)dataGridViewQualarix.DataSource;
                 ds.WriteXml(Settings.Map + Settings.FileNameTelephonebook + groupName + "_temp.xml", XmlWriteMode.IgnoreSchema);
 			}
 			catch(Exception ex)
@@ -553,15 +546,15 @@ namespace QualaRix
             {
                 MessageBox.Show("(!) Format for CSV-file must be: NUMBER;NAME");
                 /// Combo-met-items
-                var combotje = new ComboBox();
-                object[] arItms = new object[cmbGroup.Items.Count];
-                cmbGroup.Items.CopyTo(arItms, 0);
-                combotje.Items.AddRange(arItms);
-                var inp2 = new Inputbox();
+                var groupCombo = new ComboBox();
+                object[] groupItems = new object[cmbGroup.Items.Count];
+                cmbGroup.Items.CopyTo(groupItems, 0);
+                groupCombo.Items.AddRange(groupItems);
+                var inputbox = new Inputbox();
                 // The name is typed into a copy: groupName stays the shown group's until the
                 // new one is selected, so its unsaved edits are saved or discarded there.
                 var newGroupName = groupName;
-                if (inp2.InputBox("Import CSV...", @"Enter a new or existing group name:", ref newGroupName, combotje) ==
+                if (inputbox.InputBox("Import CSV...", @"Enter a new or existing group name:", ref newGroupName, groupCombo) ==
                     DialogResult.OK)
                 {
                     //Sanitize groupName
@@ -646,8 +639,7 @@ namespace QualaRix
 				dataGridViewQualarix.DataSource = null;
 				// A fresh DataSet replaces the field, so tables from the previous group are not
 				// reused.
-				var ds = new DataSet();
-				this.ds = ds;
+				ds = new DataSet();
 				//file does not exist > make file
 				if (!File.Exists(Settings.Map + Settings.FileNameTelephonebook + groupName + ".xml"))
 				{
@@ -730,10 +722,10 @@ namespace QualaRix
 		{
 			try
 			{
-				var inp2 = new Inputbox();
+				var inputbox = new Inputbox();
 				// Typed into a copy, as in Import.
 				var newGroupName = groupName;
-				if (inp2.InputBox("New group...", @"Enter a new group name:", ref newGroupName, null) == DialogResult.OK)
+				if (inputbox.InputBox("New group...", @"Enter a new group name:", ref newGroupName, null) == DialogResult.OK)
 				{
 					//Sanitize groupName
 					newGroupName = parseGroupName(newGroupName);
