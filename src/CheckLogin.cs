@@ -11,13 +11,13 @@ namespace QualaRix
         /// </summary>
         public string[] Read()
         {
-            var strArray = new string[3];
+            var reply = new string[3];
             try
             {
                 MyWebRequest.makeWebRequest(true, true, Settings.Balance, null);
-                strArray[0] = MyWebRequest.doc.SelectSingleNode("response/item/resultcode").InnerText;
-                strArray[1] = MyWebRequest.doc.SelectSingleNode("response/item/resultmessage").InnerText;
-                strArray[2] = MyWebRequest.doc.SelectSingleNode("response/item/credits").InnerText;
+                reply[0] = MyWebRequest.doc.SelectSingleNode("response/item/resultcode").InnerText;
+                reply[1] = MyWebRequest.doc.SelectSingleNode("response/item/resultmessage").InnerText;
+                reply[2] = MyWebRequest.doc.SelectSingleNode("response/item/credits").InnerText;
             }
             catch (Exception ex)
             {
@@ -31,7 +31,7 @@ namespace QualaRix
                     Logging.Log("checklogin read", ex);
                 }
             }
-            return strArray;
+            return reply;
         }
     }
 }
