@@ -744,7 +744,7 @@ namespace QualaRix
 	        }
 		}
 		//opens the telephonebook window
-		private void openTelephoneBook(bool isCVSimport){
+		private void openTelephoneBook(bool isCSVImport){
 			
 			try 
 			{
@@ -756,7 +756,7 @@ namespace QualaRix
     		panel1.Visible=false;
     		phoneBook.Show();
     		phoneBook.Location=new Point(0, 0);
-    		if(isCVSimport){phoneBook.Import();}
+    		if(isCSVImport){phoneBook.Import();}
     		// Attached after Show and Import, so closing during Import would not restore the
     		// panel.
     		phoneBook.FormClosed += new System.Windows.Forms.FormClosedEventHandler(child_FormClosed);
